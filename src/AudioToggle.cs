@@ -7,16 +7,16 @@ public class AudioToggle : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        COnfigure();
+        Configure();
 	}
 
     public void OnPressed()
     {
         CWSoundManager.Instance.MuteAllToggle();
-        COnfigure();
+        Configure();
     }
 
-    void COnfigure()
+    void Configure()
     {
         // The listener volume follows the music mute flag, so muting silences every sound, not
         // only music.
