@@ -44,9 +44,9 @@ public class CarIcons : MonoBehaviour
 
         if (!foundDead)
         {
-            CarIcon r = (CarIcon)Instantiate(m_carIconPrefab, transform);
-            r.SetAlive(true);
-            m_carIcons.Add(r);
+            CarIcon icon = Instantiate(m_carIconPrefab, transform);
+            icon.SetAlive(true);
+            m_carIcons.Add(icon);
         }
         
 
