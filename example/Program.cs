@@ -1,4 +1,4 @@
-// The host's part, which Unity plays in the game: loads the scene, steps frames, makes each job's calls.
+// The host's part, which Unity plays in the game: loads the scene, steps frames, makes each script's calls.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -137,25 +137,25 @@ public class Scene : ITableViewDataSource
 		Run(0.02f);
 		CWSoundManager sound = scene.SoundManager;
 		Func<string> mutes = () => $"music muted {sound.IsMusicMuted()}, effects muted {sound.IsEffectMuted()}, toggle shows {Show(scene.Toggle.transform)}, listener volume {AudioListener.volume}";
-		Console.WriteLine("1,2 saved at start: " + mutes());
+		Console.WriteLine("mutes read at start: " + mutes());
 
 		Array.ForEach(new[] { scene.Sounds.Blip, scene.Sounds.Pop, scene.Sounds.Ping, scene.Sounds.Bump }, clip => sound.PlayEffect(clip));
 		sound.PlayMusic(scene.Sounds.CarLoop, false);
 		sound.SetMusicVolume(0.5f);
-		Console.Write($"1   4 effects, music at volume {sound.GetMusicVolume()}: {scene.Audio()}; ");
+		Console.Write($"4 effects, music at volume {sound.GetMusicVolume()}: {scene.Audio()}; ");
 		sound.StopMusic();
 		Console.WriteLine("stopped: " + scene.Audio());
 
 		GameSounds.PlayMusic();
 		GameSounds.StopMusic();
 		Run(0.5f);
-		Console.Write($"3   PlayMusic then StopMusic, 0.5 s later: {scene.Audio()}; ");
+		Console.Write($"PlayMusic then StopMusic, 0.5 s later: {scene.Audio()}; ");
 		Run(0.6f);
 		Console.WriteLine("1.1 s later: " + scene.Audio());
 
 		for (int i = 0; i < 4; i++)
 			scene.CarIcons.AddCar();
-		Console.Write($"4   4 cars: {scene.Icons()}; ");
+		Console.Write($"4 cars: {scene.Icons()}; ");
 		for (int i = 0; i < 4; i++)
 			scene.CarIcons.MarkCarDead();
 		Console.Write($"4 lost: {scene.Icons()}, {scene.Audio()}; ");
@@ -165,30 +165,30 @@ public class Scene : ITableViewDataSource
 		foreach (int lives in new[] { 3, 1, 2 })
 		{
 			scene.Hearts.ShowNumLives(lives);
-			Console.WriteLine($"5   {lives} lives: {scene.HeartStates()}; {scene.Audio()}");
+			Console.WriteLine($"{lives} lives: {scene.HeartStates()}; {scene.Audio()}");
 		}
 
 		scene.Obstacle.OnCollisionEnter(new Collision { gameObject = scene.Car.gameObject });
 		Run(0.3f);
-		Console.Write($"6   car hits the obstacle: {scene.Audio()}; 0.3 s later at y {scene.Obstacle.transform.localPosition.y}, ");
+		Console.Write($"car hits the obstacle: {scene.Audio()}; 0.3 s later at y {scene.Obstacle.transform.localPosition.y}, ");
 		Run(0.7f);
 		Console.WriteLine($"1 s later at y {scene.Obstacle.transform.localPosition.y}");
 
-		Console.Write($"7   flare rotation {scene.Flare.transform.localRotation}, ");
+		Console.Write($"flare rotation {scene.Flare.transform.localRotation}, ");
 		Run(1f);
 		Console.WriteLine($"1 s later {scene.Flare.transform.localRotation}");
 
-		Console.WriteLine("8   XP table, mileage per level: " + string.Join(", ", scene.XPTable.m_mileagePerLevel));
+		Console.WriteLine("XP table, mileage per level: " + string.Join(", ", scene.XPTable.m_mileagePerLevel));
 
 		GameObject screen = scene.UnlockedScreen.gameObject;
 		screen.SetActive(true);
 		screen.SetActive(false);
-		Console.WriteLine($"9   car unlocked screen shown and hidden: active {screen.activeSelf}");
+		Console.WriteLine($"car unlocked screen shown and hidden: active {screen.activeSelf}");
 
 		scene.Table.ReloadData();
-		Console.WriteLine("10  table view reloaded: " + string.Join(", ", scene.Table.transform.Cast<Transform>().Select(c => $"{c.gameObject.name} at y {c.localPosition.y}")));
+		Console.WriteLine("table view reloaded: " + string.Join(", ", scene.Table.transform.Cast<Transform>().Select(c => $"{c.gameObject.name} at y {c.localPosition.y}")));
 
 		scene.Toggle.OnPressed();
-		Console.WriteLine("2   toggle pressed, saved: " + mutes());
+		Console.WriteLine("toggle pressed, saved: " + mutes());
 	}
 }
